@@ -13,7 +13,6 @@ public class check_point_trigger : MonoBehaviour {
 		hologram = transform.Find("hologram").gameObject;
 		hologram.SetActive(false);
 
-		// Without an object tagged "GUI", entering the trigger throws.
 		main_gui = GameObject.FindGameObjectWithTag("GUI");
 	}
 	
@@ -29,9 +28,9 @@ public class check_point_trigger : MonoBehaviour {
 		{
 			SetActiveHologram(true);
 			aud.Play();
-			// The respawn point is the hologram's position, not the trigger's. If no receiver has
-			// this exact method name, the message is dropped silently.
-			main_gui.SendMessage("SetNewCheckPintPos", hologram.transform.position, SendMessageOptions.DontRequireReceiver);
+			// The respawn point is the hologram's position, not the trigger's; the ball that entered
+			// keeps it.
+			other.SendMessage("SetNewCheckPointPos", hologram.transform.position, SendMessageOptions.DontRequireReceiver);
 
 			// Only the most recently entered checkpoint keeps its hologram.
 			check_point_trigger[] cpt = FindObjectsOfType<check_point_trigger>();
