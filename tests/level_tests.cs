@@ -430,6 +430,9 @@ public class level_tests : world
 		Input.mouseScrollDelta = new Vector2(0, 100);
 		Host.Frame();
 		Assert.Equal(3, cam.dist.z);
+		GamePad.SetState(PlayerIndex.One, new GamePadState { IsConnected = true, Buttons = new GamePadButtons { B = ButtonState.Pressed } });
+		Host.Frame();
+		Assert.Equal(3.05f, cam.dist.z, 3);
 	}
 
 	[Fact]

@@ -83,12 +83,14 @@ namespace UnityEngine
 		public static bool hasQuit;
 
 		// The machine's locale, as LANG gives it.
-		public static SystemLanguage systemLanguage => (Environment.GetEnvironmentVariable("LANG") ?? "en")[..2] switch
+		public static SystemLanguage systemLanguage
 		{
-			"ru" => SystemLanguage.Russian,
-			"en" or "C." or "C" => SystemLanguage.English,
-			_ => SystemLanguage.Unknown
-		};
+			get
+			{
+				var lang = Environment.GetEnvironmentVariable("LANG") ?? "";
+				return lang.StartsWith("ru") ? SystemLanguage.Russian : lang.StartsWith("en") ? SystemLanguage.English : SystemLanguage.Unknown;
+			}
+		}
 
 		public static void Quit() => hasQuit = true;
 	}
