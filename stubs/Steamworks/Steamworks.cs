@@ -89,10 +89,11 @@ namespace Steamworks
 		public static string install_path = Environment.GetEnvironmentVariable("STEAM_INSTALL_PATH") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "steam_workshop_content");
 		public static HashSet<PublishedFileId_t> subscribed = new HashSet<PublishedFileId_t>();
 		static Dictionary<ulong, string[]> queries = new Dictionary<ulong, string[]>();
+		static ulong last_query;
 
 		public static UGCQueryHandle_t CreateQueryAllUGCRequest(EUGCQuery query, EUGCMatchingUGCType type, AppId_t creator, AppId_t consumer, uint page)
 		{
-			var handle = (ulong)queries.Count + 1;
+			var handle = ++last_query;
 			queries[handle] = Directory.Exists(workshop_path) ? Directory.GetDirectories(workshop_path).Where(d => ulong.TryParse(Path.GetFileName(d), out _)).OrderBy(d => d).ToArray() : new string[0];
 			return new UGCQueryHandle_t { m_UGCQueryHandle = handle };
 		}
