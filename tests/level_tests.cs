@@ -176,13 +176,19 @@ public class level_tests : world
 		Assert.Equal((5f, 1f), (ball.transform.position.x, ball.transform.position.y));
 	}
 
-	[Fact]
-	public void J18_a_toggle_switch_flips_on_each_new_body()
+	static (receiver door, button sw, Collider a, Collider b) SwitchLevel(bool triggered)
 	{
 		receiver door = null;
 		button sw = null;
 		Collider a = null, b = null;
-		Level(() => { door = Add<receiver>("door"); sw = Switch(false, false, door.gameObject); a = Body(); b = Body(); });
+		Level(() => { door = Add<receiver>("door"); sw = Switch(triggered, false, door.gameObject); a = Body(); b = Body(); });
+		return (door, sw, a, b);
+	}
+
+	[Fact]
+	public void J18_a_toggle_switch_flips_on_each_new_body()
+	{
+		var (door, sw, a, b) = SwitchLevel(false);
 		Send(sw, "OnTriggerEnter", a);
 		Assert.True(sw.is_on);
 		Assert.Equal("on", sw.GetComponent<MeshRenderer>().material.name);
@@ -197,10 +203,7 @@ public class level_tests : world
 	[Fact]
 	public void J18_a_triggered_switch_holds_while_occupied_and_drops_destroyed_bodies()
 	{
-		receiver door = null;
-		button sw = null;
-		Collider a = null, b = null;
-		Level(() => { door = Add<receiver>("door"); sw = Switch(true, false, door.gameObject); a = Body(); b = Body(); });
+		var (door, sw, a, b) = SwitchLevel(true);
 		Send(sw, "OnTriggerEnter", a);
 		Send(sw, "OnTriggerEnter", b);
 		Send(sw, "OnTriggerExit", a);
