@@ -96,6 +96,7 @@ if(pos<=min)
 {
 pos=min;
 stay=true;
+aud.Stop();
 dir=1;
 }
 // MovePosition lets the kinematic floor carry resting bodies instead of teleporting under them.
@@ -111,6 +112,7 @@ if(pos>=max)
 {
 pos=max;
 stay=true;
+aud.Stop();
 dir=-1;
 }
 floor.MovePosition(floor_pos+transform.TransformDirection(axis)*pos);

@@ -28,7 +28,7 @@ void Off()
 is_on=false;
 }
 
-void Update()
+void FixedUpdate()
 {
 if(is_on==true)
 {

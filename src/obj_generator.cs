@@ -28,7 +28,7 @@ public void On()
 {
 if(can_play==true)
 {
-// Blocks retriggering until PartsStop spawns the object.
+// Blocks retriggering until the particles stop (PartsStop).
 can_play=false;
 aud.Play();
 parts.Play();
@@ -37,7 +37,7 @@ parts.Play();
 
 void PartsStop()
 {
-// Outside play mode the spawn is skipped and can_play stays false until the next play.
+// Outside play mode the spawn is skipped.
 if(game_on==true)
 {
 GameObject o=(GameObject)Instantiate(obj,point.position,point.rotation);
@@ -46,8 +46,8 @@ created_objs.Add(o);
 // The spawned object saves its spawn point and starts unpaused.
 o.SendMessage("SaveStartPos",SendMessageOptions.DontRequireReceiver);
 o.SendMessage("Pause",false,SendMessageOptions.DontRequireReceiver);
-can_play=true;
 }
+can_play=true;
 }
 
 void SaveStartPos()

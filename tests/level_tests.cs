@@ -252,6 +252,14 @@ public class level_tests : world
 		Host.Frame();
 		Assert.True(metal.GetComponent<Rigidbody>().velocity.x < 0);
 		Assert.Equal(0, wood.GetComponent<Rigidbody>().velocity.x);
+		float PullForOneSecond(int fps)
+		{
+			metal.GetComponent<Rigidbody>().velocity = Vector3.zero;
+			for (int i = 0; i < fps; i++) Host.Frame(1f / fps);
+			return metal.GetComponent<Rigidbody>().velocity.x;
+		}
+		Assert.Equal(-m.force, PullForOneSecond(30), 0);
+		Assert.Equal(-m.force, PullForOneSecond(120), 0);
 	}
 
 	[Fact]
@@ -320,6 +328,12 @@ public class level_tests : world
 		Send(gen, "GoToStartPos");
 		Host.Frame();
 		Assert.Empty(root.transform);
+		gen.On();
+		Send(gen, "GoToStartPos");
+		Send(gen, "SaveStartPos");
+		gen.On();
+		Host.Run(1.1f);
+		Assert.Single(root.transform);
 	}
 
 	[Fact]

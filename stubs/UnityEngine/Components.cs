@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics, rendering, audio and particle components: state only. Physics is not
-// simulated; the host sends OnTriggerEnter/Exit and OnCollisionStay/Exit as the engine would.
+// simulated; the host sends OnTriggerEnter/Exit and OnCollisionStay/Exit as the engine would. A force
+// changes the velocity as acting for one physics step, whenever it is added.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,13 +18,13 @@ namespace UnityEngine
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
-			if (!isKinematic) velocity += force * (Time.deltaTime / (mode == ForceMode.Force ? mass : 1));
+			if (!isKinematic) velocity += force * (Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1));
 		}
 
 		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
 		{
 			if (!isKinematic)
-				angularVelocity = Vector3.ClampMagnitude(angularVelocity + rotation * torque * (Time.deltaTime / (mode == ForceMode.Force ? mass : 1)), maxAngularVelocity);
+				angularVelocity = Vector3.ClampMagnitude(angularVelocity + rotation * torque * (Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1)), maxAngularVelocity);
 		}
 
 		public void MovePosition(Vector3 p) => position = p;

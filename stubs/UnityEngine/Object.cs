@@ -297,16 +297,22 @@ namespace UnityEngine
 	}
 
 	// What the host does in Unity's place: runs frames and clears the world between runs.
+	// FixedUpdate runs once for each physics step of Time.fixedDeltaTime that the frame has reached.
 	public static class Host
 	{
+		static float physics_time;
+
 		public static void Frame(float dt = 1 / 60f)
 		{
-			Time.deltaTime = Time.unscaledDeltaTime = dt;
+			Time.unscaledDeltaTime = dt;
 			Time.time += dt;
 			Time.frameCount++;
 			SceneManager.LoadPending();
 			foreach (var m in Scripts()) if (!m.started) { m.started = true; m.Call("Start"); }
-			foreach (var m in Scripts()) m.Call("FixedUpdate");
+			Time.deltaTime = Time.fixedDeltaTime;
+			for (physics_time += dt; physics_time >= Time.fixedDeltaTime; physics_time -= Time.fixedDeltaTime)
+				foreach (var m in Scripts()) m.Call("FixedUpdate");
+			Time.deltaTime = dt;
 			foreach (var m in Scripts()) m.Call("Update");
 			foreach (var g in GameObject.all.Where(g => g.activeInHierarchy).ToList())
 				foreach (var c in g.components.ToList()) c.Tick(dt);
@@ -324,6 +330,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			physics_time = Time.fixedDeltaTime;
 			foreach (var g in GameObject.all.ToList()) g.Kill();
 			SceneManager.sceneLoaded = null;
 			Coroutine.all.Clear();

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float deltaTime, unscaledDeltaTime, time;
+		public static float deltaTime, unscaledDeltaTime, time, fixedDeltaTime = 0.02f;
 		public static int frameCount;
 	}
 
