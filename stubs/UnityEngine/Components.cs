@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics, rendering, audio and particle components: state only. Physics is not
 // simulated; the host sends OnTriggerEnter/Exit and OnCollisionStay/Exit as the engine would. A force
-// changes the velocity as acting for one physics step, whenever it is added.
+// changes the velocity as if it acted for one physics step, whenever it is added.
 using System.Collections.Generic;
 
 namespace UnityEngine
