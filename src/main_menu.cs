@@ -247,9 +247,7 @@ workshop_buttons_list.Add(l);
 string GetFileFromFolder(string folder)
 {
 DirectoryInfo dinfo=new DirectoryInfo(folder);
-FileInfo[] Files=dinfo.GetFiles();
-
-foreach(FileInfo file in Files)
+foreach(FileInfo file in dinfo.GetFiles())
 {
 if(file.Extension==".lev")
 {

@@ -40,7 +40,7 @@ void PartsStop()
 // Outside play mode the spawn is skipped.
 if(game_on==true)
 {
-GameObject o=(GameObject)Instantiate(obj,point.position,point.rotation);
+GameObject o=Instantiate(obj,point.position,point.rotation);
 o.transform.SetParent(root);
 created_objs.Add(o);
 // The spawned object saves its spawn point and starts unpaused.

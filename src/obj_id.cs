@@ -54,9 +54,7 @@ for(int a=0;a<string_chars.Length;a++)
 string_chars[a]=chars[random.Next(chars.Length)];
 }
 
-string finalString = new string(string_chars);
-
-return finalString;
+return new string(string_chars);
 }
 
 }
