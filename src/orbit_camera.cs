@@ -62,7 +62,7 @@ locked=b;
 
 int fingers_num=0;
 
-Vector3 pos_in_world;
+Vector3 mouse_pos;
 Vector3 old_mouse_pos;
 Vector3 delta_pos;
 public Texture2D norm_cursor;
@@ -155,17 +155,17 @@ else
 		target_point-=transform.right*move_speed*Time.unscaledDeltaTime;
 		}
 
-pos_in_world=Input.mousePosition;
+mouse_pos=Input.mousePosition;
 
 if(Input.GetMouseButtonDown(2))
 {
-old_mouse_pos=pos_in_world;
+old_mouse_pos=mouse_pos;
 }
 if(Input.GetMouseButton(2))
 {
 // The middle-drag shift is scaled by frame time, so the drag speed varies with frame rate.
-delta_pos=(pos_in_world-old_mouse_pos)*Time.unscaledDeltaTime;
-old_mouse_pos=pos_in_world;
+delta_pos=(mouse_pos-old_mouse_pos)*Time.unscaledDeltaTime;
+old_mouse_pos=mouse_pos;
 }
 if(Input.GetMouseButtonUp(2))
 {
